@@ -6,8 +6,6 @@ using GA;
 using System.IO;
 using System.ComponentModel;
 using System.Windows;
-using GA.Controls;
-using GA.DataFormat;
 using System.Collections.ObjectModel;
 using System.Net;
 using System.Security.Cryptography;
@@ -84,6 +82,7 @@ namespace WelroLia
                             {
                                 Globals.MyOverallGlobals.ORDVersion = "Most_Current";
                             }
+                            Globals.MyOverallGlobals.savedORDVersion = Globals.MyOverallGlobals.ORDVersion;
                         }
                     }
 
