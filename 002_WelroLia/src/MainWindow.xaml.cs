@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -20,6 +21,8 @@ namespace WelroLia
             mw = this;
             Globals.MyOverallGlobals.SelectableVersions = new ObservableCollection<Version>(Globals.MyOverallGlobals.AvailableVersions);
             showSetUpInfo();
+            dgLocalChanges.ItemsSource = Globals.MyOverallGlobals.colLocalChanges;
+            dgFTPChanges.ItemsSource = Globals.MyOverallGlobals.colFTPChanges;
         }
 
         // Shows the folders and the versions, with the saved version chosen.
@@ -55,6 +58,81 @@ namespace WelroLia
             Version selected = cboxVersions.SelectedItem as Version;
             if (selected != null)
                 Globals.MyOverallGlobals.ORDVersion = selected.DisplayVersion;
+        }
+
+        private void setButtons(bool enabled)
+        {
+            btnSync.IsEnabled = enabled;
+            btnPreview.IsEnabled = enabled;
+            btnReset.IsEnabled = enabled;
+            btnTemplate.IsEnabled = enabled;
+            btnUpdateDirs.IsEnabled = enabled;
+        }
+
+        // Runs a job on a BackgroundWorker whose reports fill the progress bar and the status; the
+        // bar stays indeterminate until the job sets its range. done gets whether the job worked.
+        private void runJob(Func<BackgroundWorker, bool> job, Action<bool> done)
+        {
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.WorkerReportsProgress = true;
+            worker.DoWork += (s, e) => e.Result = job(worker);
+            worker.ProgressChanged += (s, e) =>
+            {
+                progressBar1.Value = e.ProgressPercentage;
+                txtStatus.Text = (string)e.UserState;
+            };
+            worker.RunWorkerCompleted += (s, e) =>
+            {
+                progressBar1.IsIndeterminate = false;
+                progressBar1.Value = 0;
+                showSetUpInfo();
+                setButtons(true);
+                done(e.Error == null && (bool)e.Result);
+            };
+            setButtons(false);
+            progressBar1.IsIndeterminate = true;
+            worker.RunWorkerAsync();
+        }
+
+        // The first sync downloads the standards; later ones revert local changes and apply the server's.
+        private void btnSync_Click(object sender, RoutedEventArgs e)
+        {
+            if (!Methods.checkforInitialDownload())
+            {
+                runJob(worker => Methods.runintialDownload(worker), worked => txtStatus.Text = Globals.MyOverallGlobals.workerResult);
+            }
+            else
+            {
+                runJob(worker => Methods.runSync(worker), worked => txtStatus.Text = worked
+                    ? "Synchronized Standards successfully"
+                    : "Synchronizing Standards did not fully succeed, see " + Globals.MyOverallGlobals.defaultSyncDir + "SyncLog.txt for details");
+            }
+        }
+
+        private void btnPreview_Click(object sender, RoutedEventArgs e)
+        {
+            runJob(worker => Methods.refreshPreview("Preview: ", worker), worked => txtStatus.Text = Globals.MyOverallGlobals.workerResult);
+        }
+
+        private void btnReset_Click(object sender, RoutedEventArgs e)
+        {
+            txtStatus.Text = Methods.resetstandards();
+        }
+
+        private void btnTemplate_Click(object sender, RoutedEventArgs e)
+        {
+            txtStatus.Text = Methods.setupTemplateWorkSet()
+                ? "Copied the template WorkSet into " + Globals.MyOverallGlobals.WorkSetDir
+                : "Failed to set up the template WorkSet";
+        }
+
+        // The window may change the folders.
+        private void btnUpdateDirs_Click(object sender, RoutedEventArgs e)
+        {
+            UpdateDirectories updateDirectories = new UpdateDirectories();
+            updateDirectories.Owner = this;
+            updateDirectories.ShowDialog();
+            showSetUpInfo();
         }
     }
 }

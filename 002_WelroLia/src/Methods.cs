@@ -177,7 +177,7 @@ namespace WelroLia
             SessionOptions sessionOptions = new SessionOptions
             {
                 Protocol = Protocol.Ftp,
-                HostName = "ftp.standards.example",
+                HostName = Globals.MyOverallGlobals.FTPDomain,
                 UserName = "anonymous"
             };
 
@@ -2029,7 +2029,7 @@ namespace WelroLia
             try
             {
                 WebClient myWebClient = new WebClient();
-                string content = myWebClient.DownloadString("ftp://ftp.standards.example/pub/CADD/CADDSync/SOLRIMEX/LastUpdate.txt");
+                string content = myWebClient.DownloadString("ftp://" + Globals.MyOverallGlobals.FTPDomain + Globals.MyOverallGlobals.FTPWorkSpaceLoc + "LastUpdate.txt");
                 myWebClient.Dispose();
                 string[] splitlines = content.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
 
