@@ -17,7 +17,7 @@ namespace Tests
     /// </summary>
     public class FtpServer : IDisposable
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        public readonly string Root = Path.Combine(TempDir.Root, "ftp");
         private readonly Process server;
 
         public FtpServer()
@@ -65,10 +65,19 @@ namespace Tests
 
     public static class TempDir
     {
+        // The tests' folders; a run first removes what the last run left.
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "SyncToolTests");
+
+        static TempDir()
+        {
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
+        }
+
         // A new empty folder, ending in \ as the programs' folders do (MONO_IOMAP maps it).
         public static string Make()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "\\";
+            string dir = Path.Combine(Root, Guid.NewGuid().ToString("N")) + "\\";
             Directory.CreateDirectory(dir);
             return dir;
         }
