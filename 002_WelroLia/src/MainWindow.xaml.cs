@@ -70,7 +70,8 @@ namespace WelroLia
         }
 
         // Runs a job on a BackgroundWorker whose reports fill the progress bar and the status; the
-        // bar stays indeterminate until the job sets its range. done gets whether the job worked.
+        // bar stays indeterminate until the job sets its range. done gets whether the job worked;
+        // a job that throws shows its error instead.
         private void runJob(Func<BackgroundWorker, bool> job, Action<bool> done)
         {
             BackgroundWorker worker = new BackgroundWorker();
@@ -87,7 +88,10 @@ namespace WelroLia
                 progressBar1.Value = 0;
                 showSetUpInfo();
                 setButtons(true);
-                done(e.Error == null && (bool)e.Result);
+                if (e.Error != null)
+                    txtStatus.Text = e.Error.Message;
+                else
+                    done((bool)e.Result);
             };
             setButtons(false);
             progressBar1.IsIndeterminate = true;
