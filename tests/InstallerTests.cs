@@ -119,30 +119,21 @@ namespace Tests
                 Assert.Equal(MyOverallGlobals.newestVersion, key.GetValue("Version"));
         }
 
-        [Fact]
-        public void uninstall_removes_the_sync_folder_and_cfg_only_when_ticked()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void uninstall_removes_the_sync_folder_and_cfg_only_when_ticked(bool ticked)
         {
             Methods.install();
-            MyOverallGlobals.defaultPurgeSync = false;
-            MyOverallGlobals.defaultRemovecfg = false;
+            MyOverallGlobals.defaultPurgeSync = ticked;
+            MyOverallGlobals.defaultRemovecfg = ticked;
 
             Assert.True(Methods.uninstall());
 
             Assert.False(Directory.Exists(MyOverallGlobals.defaultInstallDir));
             Assert.Null(openKey());
-            Assert.True(Directory.Exists(MyOverallGlobals.defaultSyncDir));
-            Assert.True(File.Exists(cfgFile));
-
-            Methods.install();
-            MyOverallGlobals.defaultPurgeSync = true;
-            MyOverallGlobals.defaultRemovecfg = true;
-
-            Assert.True(Methods.uninstall());
-
-            Assert.False(Directory.Exists(MyOverallGlobals.defaultInstallDir));
-            Assert.Null(openKey());
-            Assert.False(Directory.Exists(MyOverallGlobals.defaultSyncDir));
-            Assert.False(File.Exists(cfgFile));
+            Assert.Equal(!ticked, Directory.Exists(MyOverallGlobals.defaultSyncDir));
+            Assert.Equal(!ticked, File.Exists(cfgFile));
         }
     }
 }
