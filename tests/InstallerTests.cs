@@ -46,11 +46,15 @@ namespace Tests
             MyOverallGlobals.defaultDefineCustom = true;
             MyOverallGlobals.defaultCustomDir = @"C:\Custom\";
             MyOverallGlobals.defaultOrgDir = @"C:\Org\";
+            // Folders typed without their trailing \ hold the files all the same.
+            string installDir = MyOverallGlobals.defaultInstallDir;
+            MyOverallGlobals.defaultInstallDir = installDir.TrimEnd('\\');
+            MyOverallGlobals.defaultWorkSpaceDir = MyOverallGlobals.defaultWorkSpaceDir.TrimEnd('\\');
 
             string results = Methods.install();
 
-            Assert.True(File.Exists(MyOverallGlobals.defaultInstallDir + "WelroLia.exe"));
-            Assert.True(File.Exists(MyOverallGlobals.defaultInstallDir + "WinSCP.dll"));
+            Assert.True(File.Exists(installDir + "WelroLia.exe"));
+            Assert.True(File.Exists(installDir + "WinSCP.dll"));
             Assert.Equal(new[] { "WorkSpaceDir=", "WorkSetDir=", "ORDVersion=" }, File.ReadAllLines(MyOverallGlobals.defaultSyncDir + "SetUpInfo.txt").Select(l => l.Substring(0, l.IndexOf('=') + 1)));
             WelroLia.Globals.MyOverallGlobals.AvailableVersions.Add(new WelroLia.Version("Most_Current", 0));
             Assert.True(WelroLia.Methods.verifySyncFiles(MyOverallGlobals.defaultSyncDir));

@@ -71,6 +71,12 @@ namespace CONNECT_Installer_Local
         public static string install()
         {
             MyOverallGlobals.strResults = "";
+            // A typed folder ends with a backslash, as the browse buttons' folders do.
+            Func<string, string> endSlash = dir => dir.EndsWith(@"\") ? dir : dir + @"\";
+            MyOverallGlobals.defaultInstallDir = endSlash(MyOverallGlobals.defaultInstallDir);
+            MyOverallGlobals.defaultSyncDir = endSlash(MyOverallGlobals.defaultSyncDir);
+            MyOverallGlobals.defaultWorkSpaceDir = endSlash(MyOverallGlobals.defaultWorkSpaceDir);
+            MyOverallGlobals.defaultWorkSetDir = endSlash(MyOverallGlobals.defaultWorkSetDir);
             runStep("Install the sync tool into " + MyOverallGlobals.defaultInstallDir, copyProgramFiles);
             // SetUpInfo.txt in the sync tool's own form, so that it starts already set up.
             runStep("Write SetUpInfo.txt into " + MyOverallGlobals.defaultSyncDir, () =>
