@@ -67,6 +67,7 @@ namespace WelroLia
             btnReset.IsEnabled = enabled;
             btnTemplate.IsEnabled = enabled;
             btnUpdateDirs.IsEnabled = enabled;
+            cboxVersions.IsEnabled = enabled;
         }
 
         // Runs a job on a BackgroundWorker whose reports fill the progress bar and the status; the
