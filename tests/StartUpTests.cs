@@ -80,6 +80,8 @@ namespace Tests
             Assert.True(Methods.verifySyncFiles(syncDir));
 
             Assert.Equal("Most_Current", Globals.MyOverallGlobals.ORDVersion);
+            // UpdateDirectories keeps the version stored in SetUpInfo.txt.
+            Assert.Equal("2015_R9", Globals.MyOverallGlobals.savedORDVersion);
         }
 
         [Fact]

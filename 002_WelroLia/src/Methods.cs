@@ -82,7 +82,7 @@ namespace WelroLia
                             {
                                 Globals.MyOverallGlobals.ORDVersion = "Most_Current";
                             }
-                            Globals.MyOverallGlobals.savedORDVersion = Globals.MyOverallGlobals.ORDVersion;
+                            Globals.MyOverallGlobals.savedORDVersion = tempORDVersion;
                         }
                     }
 
