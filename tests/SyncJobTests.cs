@@ -73,7 +73,8 @@ namespace Tests
             Directory.CreateDirectory(served + "Standards/Sub");
             File.WriteAllText(served + "Standards/a.txt", "12345");
             File.WriteAllText(served + "Standards/Sub/b.txt", "xy");
-            File.WriteAllText(served + "FTPSyncMetaData.txt", ftpStandards + "a.txt~" + DateTime.Now + "~File~5~2021_R2\r\n" + ftpStandards + "Sub/b.txt~" + DateTime.Now + "~File~2~\r\n");
+            // b.txt names a version the server does not list: it keeps an empty Version.
+            File.WriteAllText(served + "FTPSyncMetaData.txt", ftpStandards + "a.txt~" + DateTime.Now + "~File~5~2021_R2\r\n" + ftpStandards + "Sub~" + DateTime.Now + "~Folder~~\r\n" + ftpStandards + "Sub/b.txt~" + DateTime.Now + "~File~2~1999_R0\r\n");
 
             Assert.True(Methods.GetCurFTPData());
 
@@ -83,6 +84,21 @@ namespace Tests
             Assert.Equal(new[] { "", "2", "5" }, items.Select(i => i.CurSize));
             Assert.Equal(new[] { null, null, "2021_R2" }, items.Select(i => i.CurVersion.DisplayVersion));
             Assert.Equal("Standards/Sub/b.txt", items[1].RelativePath);
+        }
+
+        [Fact]
+        public void GetCurFTPData_fails_when_the_server_can_not_be_reached()
+        {
+            // Nothing listens there: the test server listens on 127.0.0.1 only.
+            Globals.MyOverallGlobals.FTPDomain = "127.0.0.2";
+            try
+            {
+                Assert.False(Methods.GetCurFTPData());
+            }
+            finally
+            {
+                Globals.MyOverallGlobals.FTPDomain = "127.0.0.1";
+            }
         }
 
         [Fact]

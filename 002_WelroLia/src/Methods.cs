@@ -388,68 +388,68 @@ namespace WelroLia
         {
             
 
-            SessionOptions sessionOptions = new SessionOptions
-            {
-                Protocol = Protocol.Ftp,
-                HostName = Globals.MyOverallGlobals.FTPDomain,
-                UserName = "anonymous"
-            };
-
-            using (Session session = new Session())
-            {
-                Globals.MyOverallGlobals.curFTPData.Clear();
-
-                // Connect
-                session.Open(sessionOptions);
-
-                var curList = new List<string>();
-
-                curList.Add(Globals.MyOverallGlobals.FTPWorkSpaceLoc + "Standards/");
-                do
-                {
-                    RemoteDirectoryInfo directory = session.ListDirectory(curList[0]);
-
-                    foreach (RemoteFileInfo fileInfo in directory.Files)
-                    {
-                        if (fileInfo.Name == "..")
-                            continue;
-                        else if (fileInfo.FileType == '-')
-                        {
-                            StandardsItem tempFile = new StandardsItem();
-                            tempFile.ItemType = ItemTypes.File;
-                            tempFile.FullPath = curList[0] + fileInfo.Name;
-                            tempFile.RelativePath = curList[0].Replace(Globals.MyOverallGlobals.FTPWorkSpaceLoc, "") + fileInfo.Name;
-                            tempFile.CurSize = fileInfo.Length.ToString();
-                            tempFile.CurDate = fileInfo.LastWriteTime;
-                            tempFile.CurVersion = new Version();
-                            tempFile.RevertIssues = "";
-                            Globals.MyOverallGlobals.curFTPData.Add(tempFile);
-                        }
-                        else
-                        {
-                            curList.Add(curList[0] + fileInfo.Name + "/");
-                            StandardsItem tempFolder = new StandardsItem();
-                            tempFolder.ItemType = ItemTypes.Folder;
-                            tempFolder.FullPath = curList[0] + fileInfo.Name;
-                            tempFolder.RelativePath = curList[0].Replace(Globals.MyOverallGlobals.FTPWorkSpaceLoc,"") + fileInfo.Name;
-                            tempFolder.CurSize = "";
-                            tempFolder.CurDate = fileInfo.LastWriteTime;
-                            tempFolder.CurVersion = new Version();
-                            tempFolder.RevertIssues = "";
-                            Globals.MyOverallGlobals.curFTPData.Add(tempFolder);
-                        }
-
-
-                    }
-
-                    curList.RemoveAt(0);
-
-
-                } while (curList.Count > 0);
-            }
-
             try
             {
+                SessionOptions sessionOptions = new SessionOptions
+                {
+                    Protocol = Protocol.Ftp,
+                    HostName = Globals.MyOverallGlobals.FTPDomain,
+                    UserName = "anonymous"
+                };
+
+                using (Session session = new Session())
+                {
+                    Globals.MyOverallGlobals.curFTPData.Clear();
+
+                    // Connect
+                    session.Open(sessionOptions);
+
+                    var curList = new List<string>();
+
+                    curList.Add(Globals.MyOverallGlobals.FTPWorkSpaceLoc + "Standards/");
+                    do
+                    {
+                        RemoteDirectoryInfo directory = session.ListDirectory(curList[0]);
+
+                        foreach (RemoteFileInfo fileInfo in directory.Files)
+                        {
+                            if (fileInfo.Name == "..")
+                                continue;
+                            else if (fileInfo.FileType == '-')
+                            {
+                                StandardsItem tempFile = new StandardsItem();
+                                tempFile.ItemType = ItemTypes.File;
+                                tempFile.FullPath = curList[0] + fileInfo.Name;
+                                tempFile.RelativePath = curList[0].Replace(Globals.MyOverallGlobals.FTPWorkSpaceLoc, "") + fileInfo.Name;
+                                tempFile.CurSize = fileInfo.Length.ToString();
+                                tempFile.CurDate = fileInfo.LastWriteTime;
+                                tempFile.CurVersion = new Version();
+                                tempFile.RevertIssues = "";
+                                Globals.MyOverallGlobals.curFTPData.Add(tempFile);
+                            }
+                            else
+                            {
+                                curList.Add(curList[0] + fileInfo.Name + "/");
+                                StandardsItem tempFolder = new StandardsItem();
+                                tempFolder.ItemType = ItemTypes.Folder;
+                                tempFolder.FullPath = curList[0] + fileInfo.Name;
+                                tempFolder.RelativePath = curList[0].Replace(Globals.MyOverallGlobals.FTPWorkSpaceLoc,"") + fileInfo.Name;
+                                tempFolder.CurSize = "";
+                                tempFolder.CurDate = fileInfo.LastWriteTime;
+                                tempFolder.CurVersion = new Version();
+                                tempFolder.RevertIssues = "";
+                                Globals.MyOverallGlobals.curFTPData.Add(tempFolder);
+                            }
+
+
+                        }
+
+                        curList.RemoveAt(0);
+
+
+                    } while (curList.Count > 0);
+                }
+
                 WebClient myWebClient = new WebClient();
                 string content = myWebClient.DownloadString("ftp://"+Globals.MyOverallGlobals.FTPDomain + Globals.MyOverallGlobals.FTPWorkSpaceLoc + "FTPSyncMetaData.txt");
                 myWebClient.Dispose();
@@ -465,7 +465,8 @@ namespace WelroLia
                     {
                         StandardsItem tempData = Globals.MyOverallGlobals.curFTPData.Find(z => z.FullPath == tempsplit[0]);
                         Version tempVersion = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == tempsplit[4]);
-                        tempData.CurVersion = tempVersion;
+                        // A version the server does not list keeps the empty Version.
+                        tempData.CurVersion = tempVersion ?? new Version();
                     }
                     catch
                     {
