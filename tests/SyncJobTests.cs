@@ -40,7 +40,8 @@ namespace Tests
             File.WriteAllText(zipSource + @"Sub\b.txt", "xy");
             // No version on the line: NOTES tells why the local path match behind a versioned line
             // can't be tested here.
-            File.WriteAllText(zipSource + "FTPSyncMetaData.txt", ftpStandards + "a.txt~" + DateTime.Now + "~File~5~\r\n");
+            // A versioned line for a file the zip does not hold is passed over.
+            File.WriteAllText(zipSource + "FTPSyncMetaData.txt", ftpStandards + "a.txt~" + DateTime.Now + "~File~5~\r\n" + ftpStandards + "gone.txt~" + DateTime.Now + "~File~3~2019_R1\r\n");
             ZipFile.CreateFromDirectory(zipSource, ftp.Served() + "Standards.zip");
 
             Assert.True(Methods.downloadZIP("Most_Current"));

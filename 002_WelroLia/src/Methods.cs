@@ -334,6 +334,10 @@ namespace WelroLia
                         string LocalPath = tempsplit[0].Replace(Globals.MyOverallGlobals.FTPWorkSpaceLoc+"Standards/", Globals.MyOverallGlobals.WorkSpaceDir + "Standards\\");
                         LocalPath = LocalPath.Replace("/", "\\");
                         StandardsItem tempstand = temp.Find(z => z.FullPath == LocalPath);
+                        if (tempstand == null)
+                        {
+                            continue;
+                        }
                         try
                         {
                             Version temp2 = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == tempsplit[4]);
