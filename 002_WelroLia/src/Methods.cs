@@ -1359,6 +1359,7 @@ namespace WelroLia
                 }
                 catch
                 {
+                    finalreturn = false;
                     Globals.MyOverallGlobals.logFile.Add("*Failed to Revert some or all Local Files check log file-- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
                 }
 
@@ -1803,6 +1804,7 @@ namespace WelroLia
                 }
                 catch
                 {
+                    finalreturn = false;
                     Globals.MyOverallGlobals.logFile.Add("*Failed to apply some or all FTP changes to Local -- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
                 }
                 curCount++;
