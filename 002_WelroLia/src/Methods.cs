@@ -108,9 +108,9 @@ namespace WelroLia
         {
             try
             {
-                WebClient myWebClient = new WebClient();
-                string content = myWebClient.DownloadString(url);
-                myWebClient.Dispose();
+                string content;
+                using (WebClient myWebClient = new WebClient())
+                    content = myWebClient.DownloadString(url);
                 Globals.MyOverallGlobals.AvailableVersions.Clear();
                 string[] splitlines = content.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
                 foreach (string s in splitlines)
@@ -454,9 +454,9 @@ namespace WelroLia
                     } while (curList.Count > 0);
                 }
 
-                WebClient myWebClient = new WebClient();
-                string content = myWebClient.DownloadString("ftp://"+Globals.MyOverallGlobals.FTPDomain + Globals.MyOverallGlobals.FTPWorkSpaceLoc + "FTPSyncMetaData.txt");
-                myWebClient.Dispose();
+                string content;
+                using (WebClient myWebClient = new WebClient())
+                    content = myWebClient.DownloadString("ftp://"+Globals.MyOverallGlobals.FTPDomain + Globals.MyOverallGlobals.FTPWorkSpaceLoc + "FTPSyncMetaData.txt");
                 string[] splitlines = content.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
                 foreach (string s in splitlines)
                 {
@@ -2035,9 +2035,9 @@ namespace WelroLia
         {
             try
             {
-                WebClient myWebClient = new WebClient();
-                string content = myWebClient.DownloadString("ftp://" + Globals.MyOverallGlobals.FTPDomain + Globals.MyOverallGlobals.FTPWorkSpaceLoc + "LastUpdate.txt");
-                myWebClient.Dispose();
+                string content;
+                using (WebClient myWebClient = new WebClient())
+                    content = myWebClient.DownloadString("ftp://" + Globals.MyOverallGlobals.FTPDomain + Globals.MyOverallGlobals.FTPWorkSpaceLoc + "LastUpdate.txt");
                 string[] splitlines = content.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
 
                 foreach (string s in splitlines)
