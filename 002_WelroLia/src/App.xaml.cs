@@ -134,16 +134,15 @@ namespace WelroLia
                 }
                 else
                 {
-                    // True means the first download is already done, so only an update runs.
+                    // True means the first download is already done, so only an update runs. The
+                    // exit code is 0 when the job worked, else 1.
                     if (Methods.checkforInitialDownload() == true)
                     {
-                        Methods.runSync(null);
-                        Shutdown(1);
+                        Shutdown(Methods.runSync(null) ? 0 : 1);
                     }
                     else
                     {
-                        Methods.runintialDownload(null);
-                        Shutdown(1);
+                        Shutdown(Methods.runintialDownload(null) ? 0 : 1);
                     }
 
                 }
