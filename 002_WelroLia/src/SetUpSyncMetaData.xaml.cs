@@ -110,8 +110,23 @@ namespace WelroLia
         // Set Syncro Paths, setup directory paths
         private void btnSet_Click(object sender, RoutedEventArgs e)
         {
-            // Validate Sync Directory
-            if (this.txtSyncDir.Text.ToUpper() == System.IO.Path.GetFullPath(this.txtSyncDir.Text).ToUpper())
+            // A typed folder ends with a backslash, as the browse buttons' folders do.
+            if (!this.txtSyncDir.Text.EndsWith(@"\"))
+                this.txtSyncDir.Text += @"\";
+            if (!this.txtWorkSpaceDir.Text.EndsWith(@"\"))
+                this.txtWorkSpaceDir.Text += @"\";
+            if (!this.txtWorkSetDir.Text.EndsWith(@"\"))
+                this.txtWorkSetDir.Text += @"\";
+            // Validate Sync Directory; a path that can't be expanded fails it as well.
+            string fullSyncDir = "";
+            try
+            {
+                fullSyncDir = System.IO.Path.GetFullPath(this.txtSyncDir.Text);
+            }
+            catch (Exception)
+            {
+            }
+            if (this.txtSyncDir.Text.ToUpper() == fullSyncDir.ToUpper())
             {
                 // Reached only when the text equals its own full path, ignoring case. A relative
                 // entry such as Sync\ expands to a different string and goes to the else branch
