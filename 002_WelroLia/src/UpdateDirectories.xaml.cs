@@ -98,6 +98,11 @@ namespace WelroLia
             Methods.GetLog();
             // Entries added to logFile are written to SyncLog.txt on every exit path below.
             Globals.MyOverallGlobals.logFile.Add("***Updating WorkSpaceDir/WorkSetDir...");
+            // A typed folder ends with a backslash, as the browse buttons' folders do.
+            if (!this.txtWorkSpaceDir.Text.EndsWith(@"\"))
+                this.txtWorkSpaceDir.Text += @"\";
+            if (!this.txtWorkSetDir.Text.EndsWith(@"\"))
+                this.txtWorkSetDir.Text += @"\";
             // ORDVersion is taken from savedORDVersion, so the stored version stays as it was.
             string[] lines = {
                                 "WorkSpaceDir=" + this.txtWorkSpaceDir.Text,
