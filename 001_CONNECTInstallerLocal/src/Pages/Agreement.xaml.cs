@@ -40,8 +40,10 @@ namespace CONNECT_Installer_Local.Pages
         }
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
-            // Setting this to true raises Checked, which turns on the Next button.
-            checkBoxAgreement.IsChecked = MyOverallGlobals.defaultAgreement;
+            // Setting this to true raises Checked, which turns on the Next button. It only ever
+            // ticks the box, so a tick survives going Back to this page.
+            if (MyOverallGlobals.defaultAgreement)
+                checkBoxAgreement.IsChecked = true;
         }
         private void HandleRequestNavigate(object sender, RequestNavigateEventArgs args)
         {
