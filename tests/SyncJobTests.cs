@@ -38,9 +38,9 @@ namespace Tests
             Directory.CreateDirectory(zipSource + "Sub");
             File.WriteAllText(zipSource + "a.txt", "12345");
             File.WriteAllText(zipSource + @"Sub\b.txt", "xy");
-            // No version on the line: NOTES tells why the local path match behind a versioned line
-            // can't be tested here.
-            // A versioned line for a file the zip does not hold is passed over.
+            // a.txt's line has no version: NOTES tells why the local path match behind a versioned
+            // line can't be tested here. gone.txt's versioned line names a file the zip does not
+            // hold, and is passed over.
             File.WriteAllText(zipSource + "FTPSyncMetaData.txt", ftpStandards + "a.txt~" + DateTime.Now + "~File~5~\r\n" + ftpStandards + "gone.txt~" + DateTime.Now + "~File~3~2019_R1\r\n");
             ZipFile.CreateFromDirectory(zipSource, ftp.Served() + "Standards.zip");
 
