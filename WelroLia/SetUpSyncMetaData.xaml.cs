@@ -49,8 +49,7 @@ namespace WelroLia
         {
             FolderSelectDialog folderSelectorDL = new FolderSelectDialog();
             folderSelectorDL.Title = "Select Sync Directory";
-            Boolean? dialogresult = folderSelectorDL.ShowDialog(IntPtr.Zero);
-            if ((Boolean)dialogresult == true)
+            if (folderSelectorDL.ShowDialog(IntPtr.Zero))
             {
                 string seldir = folderSelectorDL.FileName;
                 // Adds a trailing backslash because file names are appended straight onto these
@@ -72,8 +71,7 @@ namespace WelroLia
         {
             FolderSelectDialog folderSelectorWS = new FolderSelectDialog();
             folderSelectorWS.Title = "Select SOLRIMEX WorkSpace Directory";
-            Boolean? dialogresult = folderSelectorWS.ShowDialog(IntPtr.Zero);
-            if ((Boolean)dialogresult == true)
+            if (folderSelectorWS.ShowDialog(IntPtr.Zero))
             {
                 string seldir = folderSelectorWS.FileName;
                 if (seldir.Substring(seldir.Length - 1) == @"\")
@@ -92,8 +90,7 @@ namespace WelroLia
         {
             FolderSelectDialog folderSelectorWSet = new FolderSelectDialog();
             folderSelectorWSet.Title = "Select SOLRIMEX WorkSet Directory";
-            Boolean? dialogresult = folderSelectorWSet.ShowDialog(IntPtr.Zero);
-            if ((Boolean)dialogresult == true)
+            if (folderSelectorWSet.ShowDialog(IntPtr.Zero))
             {
                 string seldir = folderSelectorWSet.FileName;
                 if (seldir.Substring(seldir.Length - 1) == @"\")

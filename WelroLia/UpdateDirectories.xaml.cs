@@ -42,8 +42,7 @@ namespace WelroLia
             folderSelectorWS.Title = "Select NorleLor Workspace Directory";
             // The dialog opens at the current path.
             folderSelectorWS.InitialDirectory = this.txtWorkSpaceDir.Text;
-            Boolean? dialogresult = folderSelectorWS.ShowDialog(IntPtr.Zero);
-            if ((Boolean)dialogresult == true)
+            if (folderSelectorWS.ShowDialog(IntPtr.Zero))
             {
                 string seldir = folderSelectorWS.FileName;
                 // The trailing backslash matters for the text replacement in FileSyncMetaData.txt.
@@ -65,8 +64,7 @@ namespace WelroLia
             FolderSelectDialog folderSelectorWSet = new FolderSelectDialog();
             folderSelectorWSet.Title = "Select WorkSets Directory";
             folderSelectorWSet.InitialDirectory = this.txtWorkSetDir.Text;
-            Boolean? dialogresult = folderSelectorWSet.ShowDialog(IntPtr.Zero);
-            if ((Boolean)dialogresult == true)
+            if (folderSelectorWSet.ShowDialog(IntPtr.Zero))
             {
                 string seldir = folderSelectorWSet.FileName;
                 if (seldir.Substring(seldir.Length - 1) == @"\")
