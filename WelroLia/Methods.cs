@@ -294,7 +294,6 @@ namespace WelroLia
             {
 
                 List<StandardsItem> temp = new List<StandardsItem>();
-                string strWorkSpace = Globals.MyOverallGlobals.WorkSpaceDir;
                 string[] localEntries = Directory.GetFileSystemEntries(Globals.MyOverallGlobals.WorkSpaceDir+"Standards\\", "*", SearchOption.AllDirectories);
                 foreach (var lfile in localEntries)
                 {
@@ -340,8 +339,7 @@ namespace WelroLia
                         }
                         try
                         {
-                            Version temp2 = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == tempsplit[4]);
-                            tempstand.PrevVersion = temp2;
+                            tempstand.PrevVersion = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == tempsplit[4]);
                         }
                         catch(Exception e)
                         {
@@ -493,8 +491,7 @@ namespace WelroLia
             {
                 Globals.MyOverallGlobals.prevFTPData.Clear();
                 string[] FTPEntries = File.ReadAllLines(Globals.MyOverallGlobals.defaultSyncDir + "FTPSyncMetaData.txt");
-                List<string> fileList = new List<string>(FTPEntries);
-                foreach (var fileInfo in fileList)
+                foreach (var fileInfo in FTPEntries)
                 {
                     string[] curLineSplit = fileInfo.Split('~');
                     StandardsItem tempItem = new StandardsItem();
@@ -537,7 +534,6 @@ namespace WelroLia
             try
             {
                 Globals.MyOverallGlobals.curLocalData.Clear();
-                string strWorkSpace = Globals.MyOverallGlobals.WorkSpaceDir;
                 string[] localEntries = Directory.GetFileSystemEntries(Globals.MyOverallGlobals.WorkSpaceDir + "Standards\\", "*", SearchOption.AllDirectories);
                 foreach (var lfile in localEntries)
                 {
@@ -578,8 +574,7 @@ namespace WelroLia
             {
                 Globals.MyOverallGlobals.prevLocalData.Clear();
                 string[] LocalEntries = File.ReadAllLines(Globals.MyOverallGlobals.defaultSyncDir + "FileSyncMetaData.txt");
-                List<string> fileList = new List<string>(LocalEntries);
-                foreach (var fileInfo in fileList)
+                foreach (var fileInfo in LocalEntries)
                 {
                     string[] curLineSplit = fileInfo.Split('~');
                     StandardsItem tempItem = new StandardsItem();
@@ -823,9 +818,7 @@ namespace WelroLia
 
             }
 
-            bool returnVar = true;
-
-            return returnVar;
+            return true;
         }
         
 
@@ -1075,8 +1068,7 @@ namespace WelroLia
 
         public static bool runSync(BackgroundWorker worker = null)
         {
-            bool returnVar;
-            returnVar = refreshPreview("Synchronizing Standards: Process 1 of 3, ",worker);
+            bool returnVar = refreshPreview("Synchronizing Standards: Process 1 of 3, ",worker);
             if(!returnVar)
             {
                 return false;
@@ -1194,8 +1186,7 @@ namespace WelroLia
                                 {
                                     Globals.MyOverallGlobals.logFile.Add("Local Item(folder) Reverted-Added: " + curItem.FullPath);
 
-                                    int indexFile = -1;
-                                    indexFile = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                    int indexFile = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == curItem.FullPath);
                                     if(indexFile>-1)
                                     {
                                         Globals.MyOverallGlobals.prevLocalData[indexFile].PrevDate = System.IO.File.GetLastWriteTimeUtc(curItem.FullPath);
@@ -1253,8 +1244,7 @@ namespace WelroLia
                                         {
                                             Globals.MyOverallGlobals.logFile.Add("Local Item(file) Reverted-Added: " + curItem.FullPath);
                                             FileInfo myFileInfo = new FileInfo(curItem.FullPath);
-                                            int indexFile = -1;
-                                            indexFile = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                            int indexFile = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == curItem.FullPath);
                                             if (indexFile > -1)
                                             {
                                                 Globals.MyOverallGlobals.prevLocalData[indexFile].PrevDate = System.IO.File.GetLastWriteTimeUtc(curItem.FullPath);
@@ -1323,8 +1313,7 @@ namespace WelroLia
                                         {
                                             Globals.MyOverallGlobals.logFile.Add("Local Item(file) Reverted-changed: " + curItem.FullPath);
                                             FileInfo myFileInfo = new FileInfo(curItem.FullPath);
-                                            int indexFile = -1;
-                                            indexFile = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                            int indexFile = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == curItem.FullPath);
                                             if (indexFile > -1)
                                             {
                                                 Globals.MyOverallGlobals.prevLocalData[indexFile].PrevDate = System.IO.File.GetLastWriteTimeUtc(curItem.FullPath);
@@ -1414,15 +1403,13 @@ namespace WelroLia
                                     {
                                         Globals.MyOverallGlobals.logFile.Add("Item(file) Removed from Local: " + LocalPath);
 
-                                        int index1 = -1;
-                                        index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                        int index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
                                         if (index1 > -1)
                                         {
                                             Globals.MyOverallGlobals.prevFTPData.RemoveAt(index1);
                                         }
 
-                                        int index2 = -1;
-                                        index2 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
+                                        int index2 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                         if (index2 > -1)
                                         {
                                             Globals.MyOverallGlobals.prevLocalData.RemoveAt(index2);
@@ -1438,15 +1425,13 @@ namespace WelroLia
                                 else
                                 {
                                     //already removed
-                                    int index1 = -1;
-                                    index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                    int index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
                                     if(index1>-1)
                                     {
                                         Globals.MyOverallGlobals.prevFTPData.RemoveAt(index1);
                                     }
 
-                                    int index2 = -1;
-                                    index2 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
+                                    int index2 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                     if (index2 > -1)
                                     {
                                         Globals.MyOverallGlobals.prevLocalData.RemoveAt(index2);
@@ -1483,14 +1468,12 @@ namespace WelroLia
                                     {
                                         Globals.MyOverallGlobals.logFile.Add("Item(folder) Removed from Local: " + LocalPath);
 
-                                        int index1 = -1;
-                                        index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                        int index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
                                         if (index1 > -1)
                                         {
                                             Globals.MyOverallGlobals.prevFTPData.RemoveAt(index1);
                                         }
 
-                                        index1 = -1;
                                         index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                         if (index1 > -1)
                                         {
@@ -1507,14 +1490,12 @@ namespace WelroLia
                                 else
                                 {
                                     //already removed
-                                    int index1 = -1;
-                                    index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                    int index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
                                     if (index1 > -1)
                                     {
                                         Globals.MyOverallGlobals.prevFTPData.RemoveAt(index1);
                                     }
 
-                                    index1 = -1;
                                     index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                     if (index1 > -1)
                                     {
@@ -1566,8 +1547,7 @@ namespace WelroLia
                                     Globals.MyOverallGlobals.prevFTPData.Add(curItem);
 
                                     //may not need this but good to have it in any case
-                                    int index1 = -1;
-                                    index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
+                                    int index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                     if (index1 > -1)
                                     {
                                         Globals.MyOverallGlobals.prevLocalData[index1].PrevDate = System.IO.File.GetLastWriteTimeUtc(LocalPath);
@@ -1661,8 +1641,7 @@ namespace WelroLia
 
                                         //may not need this but good to have it in any case
                                         FileInfo myFileInfo = new FileInfo(LocalPath);
-                                        int index1 = -1;
-                                        index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
+                                        int index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                         if (index1 > -1)
                                         {
                                             Globals.MyOverallGlobals.prevLocalData[index1].PrevDate = System.IO.File.GetLastWriteTimeUtc(LocalPath);
@@ -1757,8 +1736,7 @@ namespace WelroLia
                                         Globals.MyOverallGlobals.logFile.Add("Changed Item(file) downloaded to Local: " + LocalPath);
                                         //if everything worked fine we need to update it in FTP metadata properly and Local
 
-                                        int index1 = -1;
-                                        index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
+                                        int index1 = Globals.MyOverallGlobals.prevFTPData.FindIndex(z => z.FullPath == curItem.FullPath);
                                         if(index1>-1)
                                         {
                                             Globals.MyOverallGlobals.prevFTPData[index1].PrevDate = curItem.CurDate;
@@ -1768,7 +1746,6 @@ namespace WelroLia
 
                                         //may not need this but good to have it in any case
                                         FileInfo myFileInfo = new FileInfo(LocalPath);
-                                        index1 = -1;
                                         index1 = Globals.MyOverallGlobals.prevLocalData.FindIndex(z => z.FullPath == LocalPath);
                                         if (index1 > -1)
                                         {
@@ -1970,8 +1947,7 @@ namespace WelroLia
         public static string resetstandards(BackgroundWorker worker = null)
         {
             string strStat;
-            bool anyNotDeleted;
-            anyNotDeleted = false;
+            bool anyNotDeleted = false;
             GetLog();
             Globals.MyOverallGlobals.logFile.Add("***Resetting Standards...");
             //not reporting process
