@@ -1588,14 +1588,14 @@ namespace WelroLia
                                 //download the file
 
 
-                                bool mostcurrent = false;
+                                bool versionFound = false;
 
                                 Version selectedVersion = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion.ToUpper() == "MOST_CURRENT");
 
                                 if (Globals.MyOverallGlobals.AvailableVersions.Exists(z => z.DisplayVersion == Globals.MyOverallGlobals.ORDVersion))
                                 {
                                      selectedVersion =  Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == Globals.MyOverallGlobals.ORDVersion);
-                                    mostcurrent = true;
+                                    versionFound = true;
                                 }
 
 
@@ -1628,7 +1628,7 @@ namespace WelroLia
                                     returnVar = downloadFTPFile(curItem.FullPath,LocalPath);
                                     if(returnVar)
                                     {
-                                        if(!mostcurrent)
+                                        if(!versionFound)
                                         {
                                             Globals.MyOverallGlobals.logFile.Add("WARNING VERSION CONTROL NOT FOUND below File was not checked for version control!!");
                                         }
@@ -1689,14 +1689,14 @@ namespace WelroLia
 
 
 
-                                bool mostcurrent = false;
+                                bool versionFound = false;
 
                                 Version selectedVersion = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion.ToUpper() == "MOST_CURRENT");
 
                                 if (Globals.MyOverallGlobals.AvailableVersions.Exists(z => z.DisplayVersion == Globals.MyOverallGlobals.ORDVersion))
                                 {
                                     selectedVersion = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == Globals.MyOverallGlobals.ORDVersion);
-                                    mostcurrent = true;
+                                    versionFound = true;
                                 }
 
 
@@ -1729,7 +1729,7 @@ namespace WelroLia
                                     returnVar = downloadFTPFile(curItem.FullPath, LocalPath);
                                     if (returnVar)
                                     {
-                                        if (!mostcurrent)
+                                        if (!versionFound)
                                         {
                                             Globals.MyOverallGlobals.logFile.Add("WARNING VERSION CONTROL NOT FOUND below File was not checked for version control!!");
                                         }
