@@ -189,9 +189,9 @@ namespace CONNECT_Installer_Local
                 // agree or the cast throws.
                 if (pg.Title == "Analytics")
                 {
-                    Analytics Ag = (Analytics)pg;
+                    Analytics An = (Analytics)pg;
                     // Casting a null IsChecked throws, so these checkboxes must stay two-state.
-                    MyOverallGlobals.defaultGAOptIn = (bool)Ag.OptIn.IsChecked;
+                    MyOverallGlobals.defaultGAOptIn = (bool)An.OptIn.IsChecked;
                 }
                 if (pg.Title == "InstallDirs")
                 {
