@@ -212,7 +212,7 @@ namespace CONNECT_Installer_Local
             }
 
             //go do the install
-            string InstallResult = Methods.install();
+            Methods.install();
 
            //show the results page
             if (MyWindowGlobals.curPage + 1 <= MyWindowGlobals.PageOrder.Count() - 1)
@@ -239,7 +239,7 @@ namespace CONNECT_Installer_Local
             Mouse.OverrideCursor = Cursors.Wait;
 
             //nothing to config, so just go update
-            bool UpdateResult = Methods.update();
+            Methods.update();
 
             if (MyWindowGlobals.curPage + 1 <= MyWindowGlobals.PageOrder.Count() - 1)
             {
@@ -276,7 +276,7 @@ namespace CONNECT_Installer_Local
             }
 
             //go uninstall
-            bool UnInstallResult = Methods.uninstall();
+            Methods.uninstall();
 
             if (MyWindowGlobals.curPage + 1 <= MyWindowGlobals.PageOrder.Count() - 1)
             {
