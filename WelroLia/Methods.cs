@@ -128,7 +128,7 @@ namespace WelroLia
                 Globals.MyOverallGlobals.AvailableVersions.Add(new Version { DisplayVersion = "Most_Current", VersionNum = 0.000 });
                 return true;
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return false;
             }
@@ -341,7 +341,7 @@ namespace WelroLia
                         {
                             tempstand.PrevVersion = Globals.MyOverallGlobals.AvailableVersions.Find(z => z.DisplayVersion == tempsplit[4]);
                         }
-                        catch(Exception e)
+                        catch(Exception)
                         {
 
                         }
@@ -357,7 +357,7 @@ namespace WelroLia
                     }
                     return true;
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
                     return false;
                 }
@@ -379,7 +379,7 @@ namespace WelroLia
                 File.Copy(Globals.MyOverallGlobals.WorkSpaceDir + @"Standards\FTPSyncMetaData.txt", Globals.MyOverallGlobals.defaultSyncDir + "FTPSyncMetaData.txt", true);
                 File.Delete(Globals.MyOverallGlobals.WorkSpaceDir + @"Standards\FTPSyncMetaData.txt");
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return false;
             }
@@ -478,7 +478,7 @@ namespace WelroLia
 
                 return true;
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return false;
             }
@@ -620,7 +620,7 @@ namespace WelroLia
                 Globals.MyOverallGlobals.logFile = new List<string>(entries);
                 return true;
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return false;
             }
@@ -701,7 +701,7 @@ namespace WelroLia
                 }
                 return true;
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return false;
             }
@@ -779,7 +779,7 @@ namespace WelroLia
                 }
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -932,7 +932,7 @@ namespace WelroLia
                         {
                             File.Delete(Globals.MyOverallGlobals.defaultSyncDir + @"SetUpInfo.txt");
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
 
                         }
@@ -941,7 +941,7 @@ namespace WelroLia
                             File.WriteAllLines(Globals.MyOverallGlobals.defaultSyncDir + @"SetUpInfo.txt", setupFile, UTF8Encoding.UTF8);
                             Globals.MyOverallGlobals.savedORDVersion = Globals.MyOverallGlobals.ORDVersion;
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
 
                         }
@@ -1894,7 +1894,7 @@ namespace WelroLia
                 {
                     File.Delete(Globals.MyOverallGlobals.defaultSyncDir + @"SetUpInfo.txt");
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
 
                 }
@@ -1903,7 +1903,7 @@ namespace WelroLia
                     File.WriteAllLines(Globals.MyOverallGlobals.defaultSyncDir + @"SetUpInfo.txt", setupFile, UTF8Encoding.UTF8);
                     Globals.MyOverallGlobals.savedORDVersion = Globals.MyOverallGlobals.ORDVersion;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
 
                 }
@@ -1917,7 +1917,7 @@ namespace WelroLia
                 {
                     File.Delete(Globals.MyOverallGlobals.defaultSyncDir + @"lastUpdate.txt");
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
 
                 }
@@ -1926,7 +1926,7 @@ namespace WelroLia
                 {
                     File.WriteAllLines(Globals.MyOverallGlobals.defaultSyncDir + @"lastUpdate.txt", newUpdateStr, UTF8Encoding.UTF8);
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
 
                 }
@@ -1956,7 +1956,7 @@ namespace WelroLia
             {
                 Directory.Delete(Globals.MyOverallGlobals.WorkSpaceDir+"Standards",true);
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 
             }
@@ -2026,7 +2026,7 @@ namespace WelroLia
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return "";
             }
@@ -2042,7 +2042,7 @@ namespace WelroLia
                     File.Delete(FullPath);
                     return true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -2054,7 +2054,7 @@ namespace WelroLia
                     Directory.Delete(FullPath,true);
                     return true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -2091,7 +2091,7 @@ namespace WelroLia
                 }
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
