@@ -26,10 +26,10 @@ namespace WelroLia
 
         public static String[] GetCommandlineArgs()
         {
-            String[] parmChars = ParseArguments(Environment.CommandLine);
+            String[] parsedArgs = ParseArguments(Environment.CommandLine);
             // Element zero is the executable path and is skipped.
-            String[] parms = new String[parmChars.Length - 1];
-            Array.Copy(parmChars, 1, parms, 0, parms.Length);
+            String[] parms = new String[parsedArgs.Length - 1];
+            Array.Copy(parsedArgs, 1, parms, 0, parms.Length);
             for (int i = 0; i < parms.Length; i++)
             {
                 parms[i] = parms[i].Replace("\"", "");
